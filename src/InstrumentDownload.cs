@@ -489,15 +489,14 @@ namespace L2DotNetLauncher
                 }
                 TitleBar.TitleImage = launcherIcon.ToBitmap();
             }
-            // Toggles the current layout instead of setting it, so each show flips between
-            // expanded and contracted.
+            // Lays the dialog out to match the title bar's state, as TitleBarExpansionChanged does.
             if (TitleBar.ExpandState == SectionControl.State.Expanded)
             {
-                ContractDialog();
+                ExpandDialog();
             }
             else
             {
-                ExpandDialog();
+                ContractDialog();
             }
         }
 
