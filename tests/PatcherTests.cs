@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using L2DotNetLauncher.Patcher;
 using Xunit;
 
@@ -135,6 +136,13 @@ namespace L2DotNetLauncher.Tests
 
             Assert.False(File.Exists("x.txt"));
             Assert.True(File.Exists("y.txt"));
+            Assert.False(copier.RecoveryRequired());
+
+            // A marker cut short by a crash during the last rollback matches no entry.
+            WriteFile("x.txt", "x");
+            File.WriteAllLines("Journal.txt", new[] { "C;src;x.txt", "*C;src;x.t" });
+            Assert.True(Task.Run(() => copier.Recover()).Wait(TimeSpan.FromSeconds(10)));
+            Assert.False(File.Exists("x.txt"));
             Assert.False(copier.RecoveryRequired());
         }
     }

@@ -214,12 +214,18 @@ namespace L2DotNetLauncher.Patcher
                 while (restoreIndex < restoredLines.Count && lastCompletedTransaction > -1)
                 {
                     // Restored markers were appended in reverse order, so the first * line matches
-                    // the newest entry. Each match skips one entry that is already undone.
+                    // the newest entry. Each match skips one entry that is already undone; the first
+                    // mismatch, such as a marker cut short by a crash, ends the skipping and the
+                    // rollback starts again from that entry.
                     if (restoredLines[restoreIndex].EndsWith(completedTransactions[lastCompletedTransaction]))
                     {
                         // we found a line that's been rolled back, bump pointer
                         lastCompletedTransaction--;
                         restoreIndex++;
+                    }
+                    else
+                    {
+                        break;
                     }
                 }
             }
