@@ -115,7 +115,7 @@ namespace L2DotNetLauncher.Tests
             files.AddFile(WriteFile("source/a.txt", "new a"), Path.Combine(_folder, "game", "data", "a.txt"));
             files.AddFile(Path.Combine(_folder, "source", "missing.txt"), Path.Combine(_folder, "game", "missing.txt"));
 
-            new AtomicTransactionalFileCopier().SafeFileCopy(files);
+            Assert.Throws<FileNotFoundException>(() => new AtomicTransactionalFileCopier().SafeFileCopy(files));
 
             Assert.Equal("old b", File.ReadAllText("b.txt"));
             Assert.False(Directory.Exists(Path.Combine(_folder, "game")));

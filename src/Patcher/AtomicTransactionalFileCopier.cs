@@ -26,8 +26,8 @@ namespace L2DotNetLauncher.Patcher
             try
             {
                 // Any exception in copying or committing goes to Recover. Recover sees no COMMIT
-                // as the last line and rolls back. The exception is swallowed, so the caller is
-                // never told the install failed.
+                // as the last line and rolls back. The exception is then rethrown, so the caller
+                // is told the install failed.
                 CopyFiles(files, journalName);
                 // COMMIT is appended only after every file has been copied. Recover treats it as
                 // the only sign that the install finished.
@@ -39,6 +39,7 @@ namespace L2DotNetLauncher.Patcher
             catch
             {
                 Recover();
+                throw;
             }
         }
 
