@@ -41,14 +41,16 @@ namespace L2DotNetLauncher.Tests
             string path = WriteFile("PatcherConfig.xml",
                 "<Root><MacroExpansions><PatcherLocations>" +
                 "<Path><Name>Main</Name><Description>d</Description><Folder>http://a</Folder></Path>" +
-                "<Path><Name>Mirror</Name><Folder>http://b</Folder></Path>" +
-                "</PatcherLocations><Path><Name>Game</Name><Folder>C:\\Game</Folder></Path></MacroExpansions></Root>");
+                "<Path><Name>Mirror</Name><Description/><Folder>http://b</Folder></Path>" +
+                "</PatcherLocations><Path><Name/><Folder>D:\\Other</Folder></Path>" +
+                "<Path><Name>Game</Name><Folder>C:\\Game</Folder></Path></MacroExpansions></Root>");
 
             PatcherConfigSettings settings = ConfigFileReader.ParsePatcherConfigFile(path);
 
             Assert.Equal("http://a", settings.Locations.GetURL("Main"));
             Assert.Equal("http://b", settings.Locations.GetURL("Mirror"));
             Assert.Equal("C:\\Game", settings.Macros["Game"]);
+            Assert.Equal("D:\\Other", settings.Macros[""]);
         }
 
         private VersionComparison.VersionComparisonResult CompareWithServer(VersionComparison comparison)

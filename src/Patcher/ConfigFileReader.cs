@@ -73,6 +73,7 @@ namespace L2DotNetLauncher.Patcher
                                             switch (theReader.Name)
                                             {
                                                 case "Name":
+                                                    if (theReader.IsEmptyElement) break;
                                                     while (theReader.Read())
                                                     {
                                                         if (theReader.NodeType == XmlNodeType.EndElement && theReader.Name == "Name")
@@ -82,11 +83,13 @@ namespace L2DotNetLauncher.Patcher
 
                                                         // Every node read before the closing tag overwrites
                                                         // the value, so the last node wins. An empty element
-                                                        // leaves the string empty.
+                                                        // leaves the string empty; a self-closing one has no
+                                                        // closing tag, so the loop is skipped for it.
                                                         name = theReader.Value;
                                                     }
                                                     break;
                                                 case "Folder":
+                                                    if (theReader.IsEmptyElement) break;
                                                     while (theReader.Read())
                                                     {
                                                         if (theReader.NodeType == XmlNodeType.EndElement && theReader.Name == "Folder")
@@ -152,6 +155,7 @@ namespace L2DotNetLauncher.Patcher
                                             switch (theReader.Name)
                                             {
                                                 case "Name":
+                                                    if (theReader.IsEmptyElement) break;
                                                     while (theReader.Read())
                                                     {
                                                         if (theReader.NodeType == XmlNodeType.EndElement && theReader.Name == "Name")
@@ -165,6 +169,7 @@ namespace L2DotNetLauncher.Patcher
                                                     }
                                                     break;
                                                 case "Description":
+                                                    if (theReader.IsEmptyElement) break;
                                                     while (theReader.Read())
                                                     {
                                                         if (theReader.NodeType == XmlNodeType.EndElement && theReader.Name == "Description")
@@ -176,6 +181,7 @@ namespace L2DotNetLauncher.Patcher
                                                     }
                                                     break;
                                                 case "Folder":
+                                                    if (theReader.IsEmptyElement) break;
                                                     while (theReader.Read())
                                                     {
                                                         if (theReader.NodeType == XmlNodeType.EndElement && theReader.Name == "Folder")
