@@ -489,6 +489,7 @@ namespace L2DotNetLauncher
                 }
                 TitleBar.TitleImage = launcherIcon.ToBitmap();
             }
+            launcherIcon.Dispose();
             // Lays the dialog out to match the title bar's state, as TitleBarExpansionChanged does.
             if (TitleBar.ExpandState == SectionControl.State.Expanded)
             {
