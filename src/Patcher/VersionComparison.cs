@@ -121,6 +121,7 @@ namespace L2DotNetLauncher.Patcher
                 {
                     // Falls back to the manifest kept under the folder named by the local version.
                     GetVersionNumberUsingOldDeploymentSystem(uRLOfDeployment, downloadedPatchFilePath, localPatchFile);
+                    File.Delete(downloadedPatchFilePath);
                 }
 
                 // Signalled on both branches so the wait below can return.
