@@ -78,13 +78,13 @@ namespace L2DotNetLauncher.Patcher
         {
             // A base "X" with strain "beta" gives "X/beta/", and an empty or null strain gives
             // "X/".
-            string uRLOfDeployment = theConfigSettings.Locations.GetURL(localPatchFile.PatcherLocation) + ((!string.IsNullOrEmpty(localPatchFile.PatcherStrain)) ? "/" + localPatchFile.PatcherStrain + "/" : "/");
+            string urlOfDeployment = theConfigSettings.Locations.GetURL(localPatchFile.PatcherLocation) + ((!string.IsNullOrEmpty(localPatchFile.PatcherStrain)) ? "/" + localPatchFile.PatcherStrain + "/" : "/");
 
             // The same temp path is reused as the download target if the manifest fallback runs.
-            string downloadedPatchFilePath = Path.GetTempFileName(); ;
+            string downloadedPatchFilePath = Path.GetTempFileName();
 
-            FileTransferList theFileList1 = new FileTransferList();
-            theFileList1.AddFile(uRLOfDeployment + "//Version.txt", downloadedPatchFilePath);
+            FileTransferList theFileList = new FileTransferList();
+            theFileList.AddFile(urlOfDeployment + "//Version.txt", downloadedPatchFilePath);
             FileDownloader theDownloader = new FileDownloader();
 
             theDownloader.DownloadComplete += new EventHandler<FileDownloaderCompleteEventArgs>(delegate(object sender, FileDownloaderCompleteEventArgs downloadArgs)
@@ -92,7 +92,6 @@ namespace L2DotNetLauncher.Patcher
                 if (!downloadArgs.Errors)
                 {
                     string versionNumber = string.Empty;
-                    MiniVersionDoc t = MiniVersionParser.ParseMiniVersionFile(downloadedPatchFilePath);
 
                     // Only the first line is the version, and it is compared by exact string
                     // equality, so "1.0" and "1.0.0" differ.
@@ -120,14 +119,14 @@ namespace L2DotNetLauncher.Patcher
                 else
                 {
                     // Falls back to the manifest kept under the folder named by the local version.
-                    GetVersionNumberUsingOldDeploymentSystem(uRLOfDeployment, downloadedPatchFilePath, localPatchFile);
+                    GetVersionNumberUsingOldDeploymentSystem(urlOfDeployment, downloadedPatchFilePath, localPatchFile);
                     File.Delete(downloadedPatchFilePath);
                 }
 
                 // Signalled on both branches so the wait below can return.
                 theEvent.Set();
             });
-            theDownloader.GetFiles(theFileList1);
+            theDownloader.GetFiles(theFileList);
 
             // Blocks the calling thread until the handler above has run.
             WaitHandle.WaitAll(new WaitHandle[] { theEvent });
@@ -139,19 +138,19 @@ namespace L2DotNetLauncher.Patcher
         /// Fetches miniversion.xml from the folder named by the local version and compares its
         /// Version with the local one. If that download fails, the result is left as it was.
         /// </summary>
-        private void GetVersionNumberUsingOldDeploymentSystem(string uRLOfDeployment, string downloadedPatchFilePath, PatchingDocument localPatchFile)
+        private void GetVersionNumberUsingOldDeploymentSystem(string urlOfDeployment, string downloadedPatchFilePath, PatchingDocument localPatchFile)
         {
-            FileTransferList theFileList1 = new FileTransferList();
-            theFileList1.AddFile(uRLOfDeployment + "//" + localPatchFile.Version + "//miniversion.xml", downloadedPatchFilePath);
+            FileTransferList theFileList = new FileTransferList();
+            theFileList.AddFile(urlOfDeployment + "//" + localPatchFile.Version + "//miniversion.xml", downloadedPatchFilePath);
             FileDownloader theDownloader = new FileDownloader();
 
             theDownloader.DownloadComplete += new EventHandler<FileDownloaderCompleteEventArgs>(delegate(object sender, FileDownloaderCompleteEventArgs downloadArgs)
             {
                 if (!downloadArgs.Errors)
                 {
-                    MiniVersionDoc t = MiniVersionParser.ParseMiniVersionFile(downloadedPatchFilePath);
+                    MiniVersionDoc theMiniVersion = MiniVersionParser.ParseMiniVersionFile(downloadedPatchFilePath);
 
-                    if (t.Version == localPatchFile.Version)
+                    if (theMiniVersion.Version == localPatchFile.Version)
                     {
                         areTheSame = VersionComparisonResult.Same;
                     }
@@ -162,7 +161,7 @@ namespace L2DotNetLauncher.Patcher
                 }
             });
 
-            theDownloader.GetFiles(theFileList1);
+            theDownloader.GetFiles(theFileList);
         }
     }
 }
