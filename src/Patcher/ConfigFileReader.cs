@@ -141,7 +141,7 @@ namespace L2DotNetLauncher.Patcher
                             switch (theReader.Name)
                             {
                                 case "Path":
-                                    PatcherLocation pr = new PatcherLocation();
+                                    PatcherLocation theLocation = new PatcherLocation();
 
                                     while (theReader.Read())
                                     {
@@ -165,7 +165,7 @@ namespace L2DotNetLauncher.Patcher
 
                                                         // Same last-node-wins rule as for macros. A missing
                                                         // child leaves that property at its default.
-                                                        pr.Name = theReader.Value;
+                                                        theLocation.Name = theReader.Value;
                                                     }
                                                     break;
                                                 case "Description":
@@ -177,7 +177,7 @@ namespace L2DotNetLauncher.Patcher
                                                             break;
                                                         }
 
-                                                        pr.Description = theReader.Value;
+                                                        theLocation.Description = theReader.Value;
                                                     }
                                                     break;
                                                 case "Folder":
@@ -191,7 +191,7 @@ namespace L2DotNetLauncher.Patcher
 
                                                         // The Folder element is stored as the location's
                                                         // URL.
-                                                        pr.URL = theReader.Value;
+                                                        theLocation.URL = theReader.Value;
                                                     }
                                                     break;
                                             }
@@ -200,7 +200,7 @@ namespace L2DotNetLauncher.Patcher
 
                                     // The location is added whether or not any child elements were
                                     // found.
-                                    retVal.AddLocation(pr);
+                                    retVal.AddLocation(theLocation);
                                     break;
                             }
                         }
