@@ -51,7 +51,7 @@ namespace L2DotNetLauncher
         /// </summary>
         private Dictionary<string, int> _instrumentListCompleteItemSet = new Dictionary<string,int>();
         private Dictionary<string, int> _instrumentListRequiredItemSet = new Dictionary<string, int>();
-        private ExchangeDefinition_Handler _exc = new ExchangeDefinition_Handler();
+        private ExchangeDefinition_Handler _exchangeHandler = new ExchangeDefinition_Handler();
         private Timer _timer = new Timer();
         private ListView InstrumentListRequired;
         private SectionControl TitleBar;
@@ -136,7 +136,7 @@ namespace L2DotNetLauncher
         {
             // Nothing is queued until the exchange definitions are loaded, since rows use them for
             // display names.
-            if (dictionary.Count == 0 || !_exc.DownloadComplete) return;
+            if (dictionary.Count == 0 || !_exchangeHandler.DownloadComplete) return;
             Logger.Log(LogLevel.INFO, "InstrumentDownloadForm - Beginning Download");
             lock (_updates)
             {
@@ -196,7 +196,7 @@ namespace L2DotNetLauncher
 
         private void UpdateProgressBar()
         {
-            if (!_exc.DownloadComplete) return;
+            if (!_exchangeHandler.DownloadComplete) return;
             var val = 0;
             foreach (ListViewItem item in InstrumentListRequired.Items)
             {
@@ -227,16 +227,16 @@ namespace L2DotNetLauncher
             }
         }
 
-        private void UpdateItem(string s, InstrumentDefinitionRequest r)
+        private void UpdateItem(string exchangeCode, InstrumentDefinitionRequest instrumentDefinitionRequest)
         {
-            AddItem(s, r);
+            AddItem(exchangeCode, instrumentDefinitionRequest);
             // A COMPLETE update first adds the row to the done list, then drops it from the
             // pending list by key.
-            if (r == InstrumentDefinitionRequest.COMPLETE)
+            if (instrumentDefinitionRequest == InstrumentDefinitionRequest.COMPLETE)
             {
-                if (InstrumentListRequired.Items.ContainsKey(s))
+                if (InstrumentListRequired.Items.ContainsKey(exchangeCode))
                 {
-                    InstrumentListRequired.Items.Remove(InstrumentListRequired.Items[s]);
+                    InstrumentListRequired.Items.Remove(InstrumentListRequired.Items[exchangeCode]);
                     if (InstrumentListRequired.Items.Count > 0) InstrumentListRequired.EnsureVisible(InstrumentListRequired.Items.Count - 1);
                 }
             }
@@ -314,10 +314,10 @@ namespace L2DotNetLauncher
                     _helper = null;
                 }
 
-                if(_exc != null)
+                if(_exchangeHandler != null)
                 {
-                    _exc.Dispose();
-                    _exc = null;
+                    _exchangeHandler.Dispose();
+                    _exchangeHandler = null;
                 }
 
                 lock (_updates)
@@ -336,11 +336,11 @@ namespace L2DotNetLauncher
             }
         }
 
-        private void HelperInstrumentDownloadEvent(string s, InstrumentDefinitionRequest r)
+        private void HelperInstrumentDownloadEvent(string exchangeCode, InstrumentDefinitionRequest instrumentDefinitionRequest)
         {
             lock (_updates)
             {
-                _updates.Add(new KeyValuePair<string, InstrumentDefinitionRequest>(s, r));
+                _updates.Add(new KeyValuePair<string, InstrumentDefinitionRequest>(exchangeCode, instrumentDefinitionRequest));
             }
 
             StartTimer();
@@ -370,33 +370,33 @@ namespace L2DotNetLauncher
             TimerUpdate();
         }
 
-        private bool AddItem(string p, InstrumentDefinitionRequest instrumentDefinitionRequest)
+        private bool AddItem(string exchangeCode, InstrumentDefinitionRequest instrumentDefinitionRequest)
         {
             ExchangeDefinition exchangeDefinition;
             
             if (instrumentDefinitionRequest == InstrumentDefinitionRequest.COMPLETE)
             {
-                if(_instrumentListCompleteItemSet.ContainsKey(p))
+                if(_instrumentListCompleteItemSet.ContainsKey(exchangeCode))
                 {
                     return false;
                 }
-                _instrumentListCompleteItemSet.Add(p, 0);
-                exchangeDefinition = _exc.GetExchange(p);
+                _instrumentListCompleteItemSet.Add(exchangeCode, 0);
+                exchangeDefinition = _exchangeHandler.GetExchange(exchangeCode);
                 // Image index 1 marks done rows and index 0 pending ones.
-                InstrumentListComplete.Items.Add(p, (exchangeDefinition != null ?
-                    exchangeDefinition.DisplayName + "(" + p + ")" : p), 1);
+                InstrumentListComplete.Items.Add(exchangeCode, (exchangeDefinition != null ?
+                    exchangeDefinition.DisplayName + "(" + exchangeCode + ")" : exchangeCode), 1);
                 InstrumentListComplete.EnsureVisible(InstrumentListComplete.Items.Count - 1);
             }
             else
             {
-                if(_instrumentListRequiredItemSet.ContainsKey(p))
+                if(_instrumentListRequiredItemSet.ContainsKey(exchangeCode))
                 {
                     return false;
                 }
-                _instrumentListRequiredItemSet.Add(p, 0);
-                exchangeDefinition = _exc.GetExchange(p);
-                ListViewItem item = InstrumentListRequired.Items.Add(p, (exchangeDefinition != null ?
-                    exchangeDefinition.DisplayName + "(" + p + ")" : p), 0);
+                _instrumentListRequiredItemSet.Add(exchangeCode, 0);
+                exchangeDefinition = _exchangeHandler.GetExchange(exchangeCode);
+                ListViewItem item = InstrumentListRequired.Items.Add(exchangeCode, (exchangeDefinition != null ?
+                    exchangeDefinition.DisplayName + "(" + exchangeCode + ")" : exchangeCode), 0);
                 // Kept for UpdateProgressBar, which sums these tags.
                 item.Tag = instrumentDefinitionRequest;
                 InstrumentListRequired.EnsureVisible(InstrumentListRequired.Items.Count - 1);
