@@ -171,7 +171,6 @@ namespace L2DotNetLauncher
         private void StartTimer()
         {
             int count;
-            MethodInvoker action = null;
             lock (_updates)
             {
                 count = _updates.Count;
@@ -184,8 +183,7 @@ namespace L2DotNetLauncher
                 // threads are marshalled.
                 if (IsHandleCreated && InvokeRequired)
                 {
-                    if (action == null) action = () => { _timer.Start(); };
-                    SafeInvoke(action);
+                    SafeInvoke(new MethodInvoker(() => _timer.Start()));
                 }
                 else
                 {
@@ -204,8 +202,7 @@ namespace L2DotNetLauncher
                 {
                     // The tag holds the request value as an int and counts as partial progress
                     // towards the 30 points per exchange.
-                    var x = (int) item.Tag;
-                    val += x;
+                    val += (int) item.Tag;
                 }
             }
 
@@ -222,8 +219,7 @@ namespace L2DotNetLauncher
                 // Example: one pending row tagged 15 and one done row gives (15 + 30) / (2 * 30) =
                 // 0.75, shown as 75.
                 var calc = (double) val/((InstrumentListRequired.Items.Count + InstrumentListComplete.Items.Count)*30);
-                var y = (int) (calc*100);
-                DownloadProgress.Value = y;
+                DownloadProgress.Value = (int) (calc*100);
             }
         }
 
@@ -614,16 +610,14 @@ namespace L2DotNetLauncher
             // 
             // InstrumentListRequired
             // 
-            InstrumentListRequired.Anchor = ((AnchorStyles) (((AnchorStyles.Top | AnchorStyles.Left)
-                                                              | AnchorStyles.Right)));
+            InstrumentListRequired.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             InstrumentListRequired.AutoArrange = false;
             InstrumentListRequired.BorderStyle = BorderStyle.None;
             InstrumentListRequired.Columns.AddRange(new[]
             {
                 Exchange
             });
-            InstrumentListRequired.Font = new Font("Arial", 8.25F, FontStyle.Regular, GraphicsUnit.Point,
-                ((byte) (0)));
+            InstrumentListRequired.Font = new Font("Arial", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             InstrumentListRequired.ForeColor = Color.Black;
             InstrumentListRequired.FullRowSelect = true;
             InstrumentListRequired.HeaderStyle = ColumnHeaderStyle.None;
@@ -652,8 +646,7 @@ namespace L2DotNetLauncher
             // 
             // DownloadProgress
             // 
-            DownloadProgress.Anchor = ((AnchorStyles) (((AnchorStyles.Top | AnchorStyles.Left)
-                                                        | AnchorStyles.Right)));
+            DownloadProgress.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             DownloadProgress.BackColor = Color.Black;
             DownloadProgress.Location = new Point(8, 238);
             DownloadProgress.Name = "DownloadProgress";
@@ -665,18 +658,17 @@ namespace L2DotNetLauncher
             // 
             // TitleBar
             // 
-            TitleBar.Anchor = ((AnchorStyles) (((AnchorStyles.Top | AnchorStyles.Left)
-                                                | AnchorStyles.Right)));
+            TitleBar.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             TitleBar.BackColor = Color.Black;
             TitleBar.BorderColor = Color.Gray;
             TitleBar.BordersToPaint = BaseControl.EBorders.LEFT_RIGHT_BOTTOM;
             TitleBar.BorderThickness = 1U;
-            TitleBar.ColourOfBottomHalf = Color.FromArgb(((34)), ((34)), ((34)));
-            TitleBar.ColourOfTopHalfBottomGradient = Color.FromArgb(((78)), ((78)), ((78)));
-            TitleBar.ColourOfTopHalfTopGradient = Color.FromArgb(((34)), ((34)), ((34)));
+            TitleBar.ColourOfBottomHalf = Color.FromArgb(34, 34, 34);
+            TitleBar.ColourOfTopHalfBottomGradient = Color.FromArgb(78, 78, 78);
+            TitleBar.ColourOfTopHalfTopGradient = Color.FromArgb(34, 34, 34);
             TitleBar.ExpandState = SectionControl.State.Expanded;
             TitleBar.ExpansionAllowed = true;
-            TitleBar.Font = new Font("Arial", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte) (0)));
+            TitleBar.Font = new Font("Arial", 8.25F, FontStyle.Bold, GraphicsUnit.Point, 0);
             TitleBar.ForeColor = Color.White;
             TitleBar.HighlightEnabled = true;
             TitleBar.Location = new Point(0, 0);
@@ -697,16 +689,14 @@ namespace L2DotNetLauncher
             // 
             // InstrumentListComplete
             // 
-            InstrumentListComplete.Anchor = ((AnchorStyles) ((((AnchorStyles.Top | AnchorStyles.Left)
-                                                               | AnchorStyles.Right))));
+            InstrumentListComplete.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             InstrumentListComplete.AutoArrange = false;
             InstrumentListComplete.BorderStyle = BorderStyle.None;
             InstrumentListComplete.Columns.AddRange(new[]
             {
                 columnHeader1
             });
-            InstrumentListComplete.Font = new Font("Arial", 8.25F, FontStyle.Regular, GraphicsUnit.Point,
-                ((byte) (0)));
+            InstrumentListComplete.Font = new Font("Arial", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
             InstrumentListComplete.ForeColor = Color.Black;
             InstrumentListComplete.FullRowSelect = true;
             InstrumentListComplete.HeaderStyle = ColumnHeaderStyle.None;
