@@ -100,8 +100,6 @@ namespace L2DotNetLauncher.Patcher
                         versionNumber = reader.ReadLine();
                     }
 
-                    File.Delete(downloadedPatchFilePath);
-
                     OutputStatusMessage("Server Version: " + versionNumber);
 
                     if (versionNumber == localPatchFile.Version)
@@ -120,8 +118,9 @@ namespace L2DotNetLauncher.Patcher
                 {
                     // Falls back to the manifest kept under the folder named by the local version.
                     GetVersionNumberUsingOldDeploymentSystem(urlOfDeployment, downloadedPatchFilePath, localPatchFile);
-                    File.Delete(downloadedPatchFilePath);
                 }
+
+                File.Delete(downloadedPatchFilePath);
 
                 // Signalled on both branches so the wait below can return.
                 theEvent.Set();
